@@ -21,7 +21,6 @@ namespace CertifioManager
                 // The log folder is a sibling of the executable's folder, reached through "..".
                 logFilename = Path.Combine(certifioManagerDirectory, @"..\log\certifio-manager\launcher_log.txt");
                 string subdir = Path.GetDirectoryName(logFilename);
-                Directory.Exists(subdir);
                 Directory.CreateDirectory(subdir);
                 // This overwrites any earlier log, so each run starts fresh with the executable's
                 // folder.
