@@ -13,7 +13,7 @@ namespace CertifioManager
         {
             bool hasErrors = false;
             string logFilename = null;
-            string certifioManagerDirectory = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
+            string certifioManagerDirectory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
             // explicitly create the log file inside of the certifio-manager subdirectory
             try
@@ -24,7 +24,7 @@ namespace CertifioManager
                 Directory.CreateDirectory(subdir);
                 // This overwrites any earlier log, so each run starts fresh with the executable's
                 // folder.
-                File.WriteAllText(logFilename, Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location));
+                File.WriteAllText(logFilename, certifioManagerDirectory);
             }
             catch (Exception e)
             {
